@@ -79,7 +79,7 @@ namespace ZENVEVAN
             {
                 int begin = mask.IndexOf("<z=");
                 // Assumes a closing ">" follows; without one IndexOf returns -1 and the Substring
-                // length becomes invalid.
+                // length becomes invalid; Form1 catches that exception and refuses the mask.
                 int end = mask.IndexOf(">", begin);
                 id++;
                 string f = mask.Substring(begin, end - begin + 1);
@@ -235,10 +235,11 @@ namespace ZENVEVAN
                 ext = Path.GetExtension(filename);
             }
             else fn = Path.GetFileName(filename);
-            string path = Path.GetDirectoryName(filename) + @"\";
+            string path = Path.GetDirectoryName(filename) + Path.DirectorySeparatorChar;
             // Collapses a doubled separator, e.g. for a root like "C:\" whose directory name
             // already ends in "\".
             path = path.Replace(@"\\", @"\");
+            TagCounter.fileEnding = Path.GetExtension(filename);
             ret = GetFullMask(fn, mask, objects);
             if (ret == "") throw new Exception("Der Name der Zieldatei ist ungültig!");
             ret += ext;
