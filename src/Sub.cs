@@ -236,9 +236,9 @@ namespace ZENVEVAN
             }
             else fn = Path.GetFileName(filename);
             string path = Path.GetDirectoryName(filename) + Path.DirectorySeparatorChar;
-            // Collapses a doubled separator, e.g. for a root like "C:\" whose directory name
-            // already ends in "\".
-            path = path.Replace(@"\\", @"\");
+            // Collapses a doubled separator at the end, e.g. for a root like "C:\" whose directory name
+            // already ends in "\"; the leading "\\" of a network path stays.
+            if (path.EndsWith(new string(Path.DirectorySeparatorChar, 2))) path = path.Substring(0, path.Length - 1);
             TagCounter.fileEnding = Path.GetExtension(filename);
             ret = GetFullMask(fn, mask, objects);
             if (ret == "") throw new Exception("Der Name der Zieldatei ist ungültig!");

@@ -126,6 +126,9 @@ namespace ZENVEVAN.Tests
                 Sub.FomratedEntry(In("ab.txt"), "Datei OK", In("b.txt")),
                 Sub.FomratedEntry(In("cd.txt"), "Datei Fehler", "Der Teil des originalen Dateinamen konnte nicht ermittelt werden."),
                 Sub.FomratedEntry(In("eb"), "Ordner OK", In("b")) }, Preview(f1));
+            f1.AddItems(new string[] { @"\\server\share\ab.txt" }, "d");
+            Assert.Equal("", f1.Simulate(false));
+            Assert.StartsWith(@"\\server", (string)Sub.filesN[2]);
         }
 
         [Fact]
