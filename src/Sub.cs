@@ -14,7 +14,7 @@ namespace ZENVEVAN
         public static bool rename = false;
         public static bool refresh = false;
         public static Tag[] tagOb;
-        private static DateTime dt1 = DateTime.Now;
+        private static DateTime startTime = DateTime.Now;
         public static Form2 f2;
         public static string reDoFile = "";
         /// <summary>
@@ -122,7 +122,7 @@ namespace ZENVEVAN
                 mask = mask.Insert(begin, "?" + id + "?");
                 string co = f.Substring(3, f.Length - 4);
                 if (co.IndexOf("<") > -1 || co.IndexOf(">") > -1) mask += "<";
-                else ret.Add(new Tag(id, dt1.ToString(co)));
+                else ret.Add(new Tag(id, startTime.ToString(co)));
             }
             while (mask.IndexOf("<u=") > -1)
             {
@@ -134,7 +134,7 @@ namespace ZENVEVAN
                 mask = mask.Insert(begin, "?" + id + "?");
                 string co = f.Substring(3, f.Length - 4);
                 if (co.IndexOf("<") > -1 || co.IndexOf(">") > -1) mask += "<";
-                else ret.Add(new Tag(id, dt1.ToString(co)));
+                else ret.Add(new Tag(id, startTime.ToString(co)));
             }
             while (mask.IndexOf("<o=") > -1)
             {
