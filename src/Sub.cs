@@ -38,14 +38,13 @@ namespace ZENVEVAN
         /// <param name="filename">Dateiname</param>
         private static bool InvalidChars(string filename)
         {
-            bool ret = (filename.IndexOf("?") > -1) ||
+            return (filename.IndexOf("?") > -1) ||
                 (filename.IndexOf("|") > -1) ||
                 (filename.IndexOf(@"\") > -1) ||
                 (filename.IndexOf("/") > -1) ||
                 (filename.IndexOf(":") > -1) ||
                 (filename.IndexOf("*") > -1) ||
                 (filename.IndexOf("\"") > -1);
-            return ret;
         }
         /// <summary>
         /// Prüft ob eine Datei ungültige Zeichen enthält
